@@ -61,15 +61,14 @@ public class AiurelCrushElement : CrushCandyElement {
             Vector3[] wall6={new Vector3(-0.7458082f,-4.819166f,0f),new Vector3(-4.991108f ,-5.028747f ,0f),new Vector3(-7.89f    ,-3.87f     ,0f)};
             Vector3[] wall7={new Vector3(-0.7458082f,-4.819166f,0f),new Vector3(-4.991108f ,-5.028747f ,0f),new Vector3(-7.89f    ,-3.87f     ,0f)};
             Vector3[] wall8={new Vector3(-0.7458082f,-4.819166f,0f),new Vector3(-4.991108f ,-5.028747f ,0f),new Vector3(-7.89f    ,-3.87f     ,0f)};
-            // walls[type-4] is indexed from 1 for type 5, so type 12 reaches the last path and
-            // higher types go out of range.
+            // mended: walls[type-5], so types 5..12 take paths 1..8 and higher types go out of range.
             Vector3[][] walls={wall1,wall2,wall3,wall4,wall5,wall6,wall7,wall8};
             transform.parent=null;
             // This move and the path both drive position at the same time.
             transform.DOMove(new Vector3(0f,-3.65f),0.7f);
             // The piece is destroyed when the path ends, after it has shrunk to zero over the same
             // two seconds.
-            transform.DOPath(walls[type-4], 2.0f, PathType.CatmullRom, PathMode.TopDown2D, 10).OnComplete(doneMove);
+            transform.DOPath(walls[type-5], 2.0f, PathType.CatmullRom, PathMode.TopDown2D, 10).OnComplete(doneMove);
             transform.DOScale(Vector3.zero,2f).SetEase(Ease.Linear);
             return true;
         }

@@ -160,13 +160,12 @@ public class QuestionAndAnswer : MainGameScript
                     sManager.Play(badFXClip);
                     alreadyClicked.Add(target);
                     int life = lifeHud.decreaseLifes();
-                    // die(0) does not return here, so the payback or EndTurn scheduling below
-                    // still runs after it.
                     if (life == 0)
                     {
                         CancelInvoke();
                         Debug.Log("END GAME BAD");
                         die(0);
+                        return; // mended: the game is over, no rival turn
                     }
                     // On the first wrong answer the rival gets a payback try; on a payback try the
                     // question simply ends.

@@ -208,7 +208,7 @@ public class TileMahjong : MonoBehaviour
         if (canClick == false)
             return;
 
-        if (type == MouseEventType.ENTER)
+        if (type == MouseEventType.CLICK) // mended: a click, not ENTER
         {
             DoClickStuff(0, target);
         }
@@ -219,7 +219,7 @@ public class TileMahjong : MonoBehaviour
         if (canClick == false)
             return;
 
-        if (type == MouseEventType.ENTER)
+        if (type == MouseEventType.CLICK) // mended: a click, not ENTER
         {
             DoClickStuff(1, target);
         }

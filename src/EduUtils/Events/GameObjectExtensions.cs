@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace EduUtils.Events
+{
+    public static class GameObjectExtensions
+    {
+        public static T GetOrAddComponent<T>(this GameObject go) where T : Component
+        {
+            T component = go.GetComponent<T>();
+            return component != null ? component : go.AddComponent<T>();
+        }
+    }
+}

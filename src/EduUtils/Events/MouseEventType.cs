@@ -1,0 +1,9 @@
+namespace EduUtils.Events
+{
+    public enum MouseEventType
+    {
+        CLICK,
+        ENTER,
+        Click = CLICK
+    }
+}

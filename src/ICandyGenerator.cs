@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Hands out the crush board's pieces.
+/// </summary>
+public abstract class ICandyGenerator : MonoBehaviour
+{
+    public abstract CrushCandyElement getElement();
+}
