@@ -68,7 +68,7 @@ namespace Example
         /// <summary>An object by name or path (parent/child), active ones first.</summary>
         public static GameObject Find(string name)
         {
-            var all = Engine.Objects.OrderBy(g => g.activeInHierarchy ? 0 : 1).ToList();
+            var all = Engine.Objects.OrderBy(g => g.activeInHierarchy ? 0 : g.transform.root.gameObject.activeSelf ? 1 : 2).ToList();
             GameObject found = all.FirstOrDefault(g => Path(g) == name || Path(g).EndsWith("/" + name) || g.name == name);
             if (found == null) throw new ArgumentException("no object " + name);
             return found;
@@ -93,9 +93,17 @@ namespace Example
             if (c == null) throw new ArgumentException(g.name + " has no " + parts[0]);
             MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == args.Length);
             if (m == null) throw new ArgumentException(parts[0] + " has no public " + parts[1] + " with " + args.Length + " arguments");
-            object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, Inv)).ToArray();
+            object[] values = m.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
             object result = m.Invoke(c, values);
-            if (m.ReturnType != typeof(void)) Console.WriteLine("= " + Text(result));
+            if (m.ReturnType != typeof(void)) Engine.Print("= " + Text(result));
+        }
+
+        /// <summary>An int, float, string or bool argument, or an object named for a GameObject or component.</summary>
+        static object Arg(string text, Type type)
+        {
+            if (type == typeof(GameObject)) return Find(text);
+            if (typeof(Component).IsAssignableFrom(type)) return Find(text).GetComponent(type);
+            return Convert.ChangeType(text, type, Inv);
         }
 
         static void Show(GameObject g)

@@ -1,4 +1,4 @@
-// Stand-in for the 2DxFX grey-scale sprite effect: turns its object's sprite grey.
+// This file stands in for the 2DxFX grey-scale sprite effect: turns its object's sprite grey.
 using UnityEngine;
 
 public class _2dxFX_GrayScale : MonoBehaviour

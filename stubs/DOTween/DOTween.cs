@@ -1,4 +1,4 @@
-// Stand-in for the DOTween tweening library: the tween list and the hidden [DOTween] object that updates it.
+// This file stands in for the DOTween tweening library: the tween list and the hidden [DOTween] object that updates it.
 using System.Collections.Generic;
 using UnityEngine;
 

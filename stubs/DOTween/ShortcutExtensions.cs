@@ -1,4 +1,4 @@
-// Stand-in for the DOTween tweening library: the shortcut methods on Transform and SpriteRenderer.
+// This file stands in for the DOTween tweening library: the shortcut methods on Transform and SpriteRenderer.
 using System.Collections.Generic;
 using UnityEngine;
 

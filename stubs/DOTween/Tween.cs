@@ -1,4 +1,4 @@
-// Stand-in for the DOTween tweening library: tweens, their settings and their controls.
+// This file stands in for the DOTween tweening library: tweens, their settings and their controls.
 using UnityEngine;
 
 namespace DG.Tweening

@@ -1,4 +1,4 @@
-// Stand-in for Unity Standard Assets' cross-platform input: hands on to UnityEngine.Input.
+// This file stands in for Unity Standard Assets' cross-platform input: hands on to UnityEngine.Input.
 using UnityEngine;
 
 namespace UnityStandardAssets.CrossPlatformInput

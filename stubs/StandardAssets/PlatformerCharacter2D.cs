@@ -1,4 +1,4 @@
-// Stand-in for Unity Standard Assets' 2D platformer character: moves, faces, crouches and jumps a Rigidbody2D.
+// This file stands in for Unity Standard Assets' 2D platformer character: moves, faces, crouches and jumps a Rigidbody2D.
 using UnityEngine;
 
 namespace UnityStandardAssets._2D

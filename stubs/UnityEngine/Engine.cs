@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop: frames, messages, coroutines, invokes, destroys, scene loads and Instantiate.
+// This file stands in for the Unity engine's player loop: frames, messages, coroutines, invokes, destroys, scene loads and Instantiate.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's input, camera and OnMouse messages: the host sets the pointer, buttons and keys.
+// This file stands in for Unity's input, camera and OnMouse messages: the host sets the pointer, buttons and keys.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers, animator, particles, audio, video, UI image and scene manager: no art or sound, state and console lines only.
+// This file stands in for Unity's renderers, animator, particles, audio, video, UI image and scene manager: no art or sound, state and console lines only.
 using System;
 using System.Collections.Generic;
 

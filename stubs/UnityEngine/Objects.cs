@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour, MonoBehaviour, Transform): plain C#, no engine.
+// This file stands in for the Unity engine's object model (Object, GameObject, Component, Behaviour, MonoBehaviour, Transform): plain C#, no engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics: box colliders, plain rigid bodies with gravity, trigger and collision messages.
+// This file stands in for Unity's 2D physics: box colliders, plain rigid bodies with gravity, trigger and collision messages.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -104,11 +104,12 @@ namespace UnityEngine
             }
 
             var now = new HashSet<(Collider2D, Collider2D)>();
+            Rigidbody2D[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
                     bool simA = ra != null && ra.simulated, simB = rb != null && rb.simulated;
                     if ((!simA && !simB) || (ra != null && ra == rb) || !a.bounds.Intersects(b.bounds, Touch)) continue;
                     now.Add((a, b));

@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types and small statics (Vector2/3, Quaternion, Color, Bounds, Mathf, Random, Time, Debug, Application, Screen, attributes, yield instructions).
+// This file stands in for Unity's value types and small statics (Vector2/3, Quaternion, Color, Bounds, Mathf, Random, Time, Debug, Application, Screen, attributes, yield instructions).
 using System;
 using System.Collections.Generic;
 
