@@ -69,7 +69,7 @@ namespace Example
         public static GameObject Find(string name)
         {
             var all = Engine.Objects.OrderBy(g => g.activeInHierarchy ? 0 : g.transform.root.gameObject.activeSelf ? 1 : 2).ToList();
-            GameObject found = all.FirstOrDefault(g => Path(g) == name || Path(g).EndsWith("/" + name) || g.name == name);
+            GameObject found = all.FirstOrDefault(g => ("/" + Path(g)).EndsWith("/" + name));
             if (found == null) throw new ArgumentException("no object " + name);
             return found;
         }

@@ -28,8 +28,9 @@ namespace Example.Scenes
             TweenCallbackHelper handEvent = handObject.AddComponent<TweenCallbackHelper>();
 
             GameObject main = Kit.Obj("MainInterface");
-            main.AddComponent<MainInterface>().buyBox = Kit.Sprite("buyBox", main.transform, 0, 0, "Default", 10);
-            main.GetComponent<MainInterface>().buyBox.SetActive(false);
+            GameObject buyBox = Kit.Sprite("buyBox", main.transform, 0, 0, "Default", 10);
+            buyBox.SetActive(false);
+            main.AddComponent<MainInterface>().buyBox = buyBox;
 
             string[] names = { "cap1", "cap2", "cap3", "intro" };
             float[] xs = { -4, 0, 4, 0 }, ys = { 1, 1, 1, -2 };

@@ -6,17 +6,12 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        static Vector3 Lerp(Vector3 a, Vector3 b, float p)
-        {
-            return a + (b - a) * p;
-        }
-
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
         {
             return DOTween.Add(t, duration, () =>
             {
                 Vector3 s = t.position;
-                return p => t.position = Lerp(s, endValue, p);
+                return p => t.position = Vector3.LerpUnclamped(s, endValue, p);
             });
         }
 
@@ -25,7 +20,7 @@ namespace DG.Tweening
             return DOTween.Add(t, duration, () =>
             {
                 float s = t.position.x;
-                return p => { Vector3 v = t.position; v.x = s + (endValue - s) * p; t.position = v; };
+                return p => { Vector3 v = t.position; v.x = Mathf.Lerp(s, endValue, p); t.position = v; };
             });
         }
 
@@ -34,7 +29,7 @@ namespace DG.Tweening
             return DOTween.Add(t, duration, () =>
             {
                 float s = t.position.y;
-                return p => { Vector3 v = t.position; v.y = s + (endValue - s) * p; t.position = v; };
+                return p => { Vector3 v = t.position; v.y = Mathf.Lerp(s, endValue, p); t.position = v; };
             });
         }
 
@@ -43,7 +38,7 @@ namespace DG.Tweening
             return DOTween.Add(t, duration, () =>
             {
                 Vector3 s = t.localPosition;
-                return p => t.localPosition = Lerp(s, endValue, p);
+                return p => t.localPosition = Vector3.LerpUnclamped(s, endValue, p);
             });
         }
 
@@ -52,7 +47,7 @@ namespace DG.Tweening
             return DOTween.Add(t, duration, () =>
             {
                 Vector3 s = t.localScale;
-                return p => t.localScale = Lerp(s, endValue, p);
+                return p => t.localScale = Vector3.LerpUnclamped(s, endValue, p);
             });
         }
 
@@ -62,7 +57,7 @@ namespace DG.Tweening
             return DOTween.Add(t, duration, () =>
             {
                 Vector3 s = t.rotation.eulerAngles;
-                return p => { Vector3 v = Lerp(s, endValue, p); t.rotation = Quaternion.Euler(v.x, v.y, v.z); };
+                return p => t.rotation = Quaternion.Euler(Vector3.LerpUnclamped(s, endValue, p));
             });
         }
 
@@ -105,7 +100,7 @@ namespace DG.Tweening
 
         public static Tweener DOShakeRotation(this Transform t, float duration, Vector3 strength, int vibrato, float randomness, bool fadeOut)
         {
-            return Shake(t, duration, strength, vibrato, fadeOut, () => t.localRotation.eulerAngles, v => t.localRotation = Quaternion.Euler(v.x, v.y, v.z));
+            return Shake(t, duration, strength, vibrato, fadeOut, () => t.localRotation.eulerAngles, v => t.localRotation = Quaternion.Euler(v));
         }
 
         public static Tweener DOShakeRotation(this Transform t, float duration, float strength, int vibrato, float randomness, bool fadeOut)
@@ -133,7 +128,7 @@ namespace DG.Tweening
                 {
                     float x = p * (vibrato + 1);
                     int i = Mathf.Min((int)x, vibrato);
-                    set(s + Lerp(offsets[i], offsets[i + 1], x - i));
+                    set(s + Vector3.LerpUnclamped(offsets[i], offsets[i + 1], x - i));
                 };
             });
         }
@@ -143,8 +138,7 @@ namespace DG.Tweening
             return DOTween.Add(r, duration, () =>
             {
                 Color s = r.color;
-                return p => r.color = new Color(s.r + (endValue.r - s.r) * p, s.g + (endValue.g - s.g) * p,
-                    s.b + (endValue.b - s.b) * p, s.a + (endValue.a - s.a) * p);
+                return p => r.color = Color.Lerp(s, endValue, p);
             });
         }
 

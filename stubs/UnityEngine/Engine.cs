@@ -252,7 +252,7 @@ namespace UnityEngine
 
         static GameObject CopyObject(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { tag = source.tag };
+            var go = new GameObject(source.name);
             go.SetActive(source.activeSelf);
             map[source] = go;
             map[source.transform] = go.transform;

@@ -41,16 +41,13 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static bool GetButtonDown(string button) { return Button(button).Any(GetKeyDown); }
-        public static bool GetButton(string button) { return Button(button).Any(GetKey); }
         static KeyCode[] Button(string button)
         {
             switch (button)
             {
                 case "Jump": return new[] { KeyCode.Space };
-                case "Fire1": return new[] { KeyCode.LeftControl, KeyCode.Mouse0 };
                 default: return new KeyCode[0];
             }
         }
@@ -58,18 +55,14 @@ namespace UnityEngine
         public static float GetAxis(string axis)
         {
             if (axis == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
-            if (axis == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
             return 0f;
         }
-        public static float GetAxisRaw(string axis) { return GetAxis(axis); }
     }
 
     /// <summary>An orthographic camera on a fixed screen of Screen.width × Screen.height pixels.</summary>
     public partial class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public Color backgroundColor = Color.black;
 
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
     public partial class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public bool flipX;
     }
 
     /// <summary>Plays no clips: it remembers the state asked for; animation events are the host's to raise.</summary>
@@ -36,10 +35,8 @@ namespace UnityEngine
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
-        public bool isPlaying { get { return gameObject.activeInHierarchy && Time.time - startedAt < duration; } }
-        public bool IsAlive() { return isPlaying; }
+        public bool IsAlive() { return gameObject.activeInHierarchy && Time.time - startedAt < duration; }
         public void Play() { startedAt = Time.time; }
-        public void Stop() { startedAt = float.NegativeInfinity; }
         internal override void OnActivated() { if (playOnAwake) Play(); }
 
         public struct MainModule
@@ -68,17 +65,14 @@ namespace UnityEngine
     public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
-        public float volume = 1f;
         private float endsAt = float.NegativeInfinity;
-        public bool isPlaying { get { return clip != null && (loop ? endsAt > 0 : Time.time < endsAt); } }
+        public bool isPlaying { get { return clip != null && Time.time < endsAt; } }
         public void Play()
         {
             if (clip == null) return;
             endsAt = Time.time + clip.length;
             Engine.Print("sound: " + clip.name);
         }
-        public void PlayOneShot(AudioClip c) { if (c != null) Engine.Print("sound: " + c.name); }
         public void Stop() { endsAt = float.NegativeInfinity; }
     }
 }
@@ -99,13 +93,11 @@ namespace UnityEngine.Video
         public delegate void EventHandler(VideoPlayer source);
         public event EventHandler loopPointReached;
         public string url;
-        public bool isPlaying { get { return false; } }
         public void Play()
         {
             Engine.Print("movie: " + url);
             loopPointReached?.Invoke(this);
         }
-        public void Stop() { }
     }
 }
 
@@ -127,7 +119,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>The host's part: the code that builds a scene's objects.</summary>
         public static void Register(string name, Action build) { builders[name] = build; }
-        public static bool Has(string name) { return builders.ContainsKey(name); }
 
         public static Scene GetActiveScene() { return new Scene { name = active }; }
 

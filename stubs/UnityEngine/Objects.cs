@@ -20,7 +20,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static T Instantiate<T>(T original) where T : Object { return Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -36,8 +35,8 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>()
-                .Concat(Engine.Objects.Where(g => g.activeInHierarchy).OfType<T>()).ToArray();
+            List<GameObject> live = Engine.Objects.Where(g => g.activeInHierarchy).ToList();
+            return live.SelectMany(g => g.components).OfType<T>().Concat(live.OfType<T>()).ToArray();
         }
     }
 
@@ -46,9 +45,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool kept;
         private bool active = true;
-        public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -57,7 +54,6 @@ namespace UnityEngine
             components.Add(transform);
             Engine.Register(this);
         }
-        public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
@@ -128,9 +124,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
@@ -156,8 +150,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public partial class Transform : Component, IEnumerable
@@ -185,8 +177,6 @@ namespace UnityEngine
             get { return parentTransform == null ? m_LocalPosition : parentTransform.TransformPoint(m_LocalPosition); }
             set { m_LocalPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
-        public Vector3 right { get { return Vector3.Rotate(Vector3.right, eulerAngles.z); } }
-        public Vector3 up { get { return Vector3.Rotate(Vector3.up, eulerAngles.z); } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Rotate(Vector3.Scale(lossyScale, p), eulerAngles.z); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -194,7 +184,6 @@ namespace UnityEngine
             Vector3 s = lossyScale, r = Vector3.Rotate(p - position, -eulerAngles.z);
             return new Vector3(s.x == 0 ? 0 : r.x / s.x, s.y == 0 ? 0 : r.y / s.y, s.z == 0 ? 0 : r.z / s.z);
         }
-        public void Translate(Vector3 by) { position += by; }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
@@ -218,7 +207,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Transform Find(string path)
         {

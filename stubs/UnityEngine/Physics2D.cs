@@ -19,7 +19,6 @@ namespace UnityEngine
         public float mass = 1f;
         public RigidbodyConstraints2D constraints;
         public Vector2 velocity;
-        public float angularVelocity;
 
         public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
@@ -59,9 +58,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static partial class Physics2D
@@ -91,6 +87,8 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider2D> colliders = All();
+            Rigidbody2D[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
+            var solid = Enumerable.Range(0, colliders.Count).Where(i => !colliders[i].isTrigger).ToList();
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.simulated))
             {
                 if (body.isKinematic) { body.position += body.velocity * dt; continue; }
@@ -98,13 +96,12 @@ namespace UnityEngine
                 if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) body.velocity = new Vector2(0, body.velocity.y);
                 if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) body.velocity = new Vector2(body.velocity.x, 0);
                 body.position += body.velocity * dt;
-                foreach (Collider2D own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
-                    foreach (Collider2D wall in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body && !(c.attachedRigidbody?.Dynamic ?? false)))
-                        PushOut(body, own.bounds, wall.bounds);
+                foreach (int own in solid.Where(i => bodies[i] == body))
+                    foreach (int wall in solid.Where(i => bodies[i] != body && !(bodies[i]?.Dynamic ?? false)))
+                        PushOut(body, colliders[own].bounds, colliders[wall].bounds);
             }
 
             var now = new HashSet<(Collider2D, Collider2D)>();
-            Rigidbody2D[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {

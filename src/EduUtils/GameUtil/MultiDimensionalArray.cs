@@ -17,10 +17,5 @@ namespace EduUtils.GameUtil
         {
             get { return elements[index]; }
         }
-
-        public int Length
-        {
-            get { return elements.Length; }
-        }
     }
 }

@@ -9,7 +9,6 @@ namespace EduUtils.GameUtil
     public class Randomizer
     {
         public readonly RandomizerRules randomRule;
-        public readonly bool flag;
 
         public Randomizer(System.Array array, bool flag) : this(0, array.Length - 1, flag)
         {
@@ -17,7 +16,6 @@ namespace EduUtils.GameUtil
 
         public Randomizer(int min, int max, bool flag) : this(new RandomizerRules(), min, max)
         {
-            this.flag = flag;
         }
 
         private Randomizer(RandomizerRules rule, int min, int max)
