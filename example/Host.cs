@@ -76,7 +76,10 @@ namespace Example
 
         static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
         static float F(string s) { return float.Parse(s, Inv); }
-        static void Key(string key, bool down) { Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true), down); }
+        static void Key(string keys, bool down)
+        {
+            foreach (string key in keys.Split('+')) Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true), down);
+        }
         static void Press(bool down) { Input.SetMouseButton(0, down); Engine.Step(); }
         static Vector3 World() { return Camera.main.ScreenToWorldPoint(Input.mousePosition); }
         static void PointAt(Vector3 world) { Input.mousePosition = Camera.main.WorldToScreenPoint(world); }
@@ -94,7 +97,7 @@ namespace Example
             MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == args.Length);
             if (m == null) throw new ArgumentException(parts[0] + " has no public " + parts[1] + " with " + args.Length + " arguments");
             object[] values = m.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
-            object result = m.Invoke(c, values);
+            object result = m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, values, null);
             if (m.ReturnType != typeof(void)) Engine.Print("= " + Text(result));
         }
 

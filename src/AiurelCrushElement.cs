@@ -61,7 +61,7 @@ public class AiurelCrushElement : CrushCandyElement {
             Vector3[] wall6={new Vector3(-0.7458082f,-4.819166f,0f),new Vector3(-4.991108f ,-5.028747f ,0f),new Vector3(-7.89f    ,-3.87f     ,0f)};
             Vector3[] wall7={new Vector3(-0.7458082f,-4.819166f,0f),new Vector3(-4.991108f ,-5.028747f ,0f),new Vector3(-7.89f    ,-3.87f     ,0f)};
             Vector3[] wall8={new Vector3(-0.7458082f,-4.819166f,0f),new Vector3(-4.991108f ,-5.028747f ,0f),new Vector3(-7.89f    ,-3.87f     ,0f)};
-            // mended: walls[type-5], so types 5..12 take paths 1..8 and higher types go out of range.
+            // Types 5..12 take paths 1..8; higher types go out of range.
             Vector3[][] walls={wall1,wall2,wall3,wall4,wall5,wall6,wall7,wall8};
             transform.parent=null;
             // This move and the path both drive position at the same time.

@@ -32,7 +32,7 @@ public abstract class BomberCharacter : MonoBehaviour
     /// Fails when there is no neighbour, a move is in progress, or the character is dead. The
     /// sprite faces the new way only on success.
     /// </summary>
-    public bool MoveUp(bool checkFire = false) // mended: HumanBomber calls it with no argument
+    public bool MoveUp(bool checkFire = false)
     {
         if (grid.hasAbove(currentPosition) && canMove && !isDead)
         {
@@ -51,7 +51,7 @@ public abstract class BomberCharacter : MonoBehaviour
         return false;
     }
 
-    public bool MoveDown(bool checkFire = false) // mended: HumanBomber calls it with no argument
+    public bool MoveDown(bool checkFire = false)
     {
         if (grid.hasBelow(currentPosition) && canMove && !isDead)
         {
@@ -70,7 +70,7 @@ public abstract class BomberCharacter : MonoBehaviour
         return false;
     }
 
-    public bool MoveLeft(bool checkFire = false) // mended: HumanBomber calls it with no argument
+    public bool MoveLeft(bool checkFire = false)
     {
         if (grid.hasToLeft(currentPosition) && canMove && !isDead)
         {
@@ -105,7 +105,7 @@ public abstract class BomberCharacter : MonoBehaviour
         return null;
     }
 
-    public bool MoveRight(bool checkFire = false) // mended: HumanBomber calls it with no argument
+    public bool MoveRight(bool checkFire = false)
     {
         if (grid.hasToRight(currentPosition) && canMove && !isDead)
         {

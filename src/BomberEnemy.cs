@@ -83,6 +83,8 @@ public class BomberEnemy : BomberCharacter
 
     public override void Kill()
     {
+        if (isDead)
+            return;
         mainScript.sManager.Play(mainScript.goodFXClip);
         base.Kill();
     }

@@ -98,9 +98,11 @@ public class HumanBomber : BomberCharacter {
     }
 
     /// <summary>
-    /// Code 0 plays the bad sound and takes a life before the base kill runs.
+    /// Code 0 plays the bad sound and takes a life before the base kill runs, once per death.
     /// </summary>
     public override void Kill() {
+        if (isDead)
+            return;
         this.mainScript.CurrentLevel_DoSound(0);
         base.Kill();
     }

@@ -165,7 +165,7 @@ public class QuestionAndAnswer : MainGameScript
                         CancelInvoke();
                         Debug.Log("END GAME BAD");
                         die(0);
-                        return; // mended: the game is over, no rival turn
+                        return;
                     }
                     // On the first wrong answer the rival gets a payback try; on a payback try the
                     // question simply ends.
@@ -255,6 +255,7 @@ public class QuestionAndAnswer : MainGameScript
     void StartRound()
     {
         canRedButtonClick = true;
+        clockArrow.DOKill();
         clockArrow.rotation = Quaternion.identity; //Reset
         // Spins a full -360 degrees over clockTime. FastBeyond360 is needed so a full turn
         // actually rotates instead of resolving to no change.
@@ -414,7 +415,8 @@ public class QuestionAndAnswer : MainGameScript
             die(0);
             return;
         }
-        putQ();
+        canClick = false;
+        EndTurn();
     }
 
 }

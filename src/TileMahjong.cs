@@ -208,7 +208,7 @@ public class TileMahjong : MonoBehaviour
         if (canClick == false)
             return;
 
-        if (type == MouseEventType.CLICK) // mended: a click, not ENTER
+        if (type == MouseEventType.CLICK)
         {
             DoClickStuff(0, target);
         }
@@ -219,7 +219,7 @@ public class TileMahjong : MonoBehaviour
         if (canClick == false)
             return;
 
-        if (type == MouseEventType.CLICK) // mended: a click, not ENTER
+        if (type == MouseEventType.CLICK)
         {
             DoClickStuff(1, target);
         }

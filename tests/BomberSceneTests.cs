@@ -38,6 +38,7 @@ public class BomberSceneTests
 
         Play.Do("wait 1.5");
         Assert.Equal(new[] { "scene: Bomber", "sound: putBomb", "sound: explode", "sound: good" }, Play.Lines.Distinct());
+        Assert.Equal(1, Play.Count("sound: good"));
         Assert.True(Object.FindObjectOfType<BomberEnemy>().isDead);
         Play.Do("wait 4");
         Assert.Empty(Object.FindObjectsOfType<BomberEnemy>());
@@ -77,6 +78,17 @@ public class BomberSceneTests
         Play.Do("wait 4");
         Assert.True(HumanOn(0, 0));
         Assert.Single(Object.FindObjectsOfType<HumanBomber>());
+        Assert.Empty(Play.Errors());
+    }
+
+    [Fact]
+    public void ADeathWhileWalkingAwayFromTheFlameCostsOneLife()
+    {
+        // The flame from [0][0] reaches [2][0] as the human steps off it to [2][1].
+        Play.Start("Bomber", Ready, "key Space", "key DownArrow", "wait 0.6", "key DownArrow", "wait 2.15", "key RightArrow", "wait 1");
+        Assert.Equal(1, Play.Count("sound: bad"));
+        Assert.False(Play.Find("life2").activeSelf);
+        Assert.True(Play.Find("life1").activeSelf);
         Assert.Empty(Play.Errors());
     }
 

@@ -15,10 +15,8 @@ public class PlatformerSceneTests
         Play.Do("wait 1.5");
         Assert.Equal(-3.5f, character.position.y, 2);
 
-        Input.SetKey(KeyCode.LeftControl, true);
-        Play.Do("hold LeftArrow 0.5");
-        Assert.True(character.GetComponent<UnityStandardAssets._2D.PlatformerCharacter2D>().crouching);
-        Input.SetKey(KeyCode.LeftControl, false);
+        // Crouching walks at crouchSpeed (0.36) of the full speed.
+        Play.Do("hold LeftControl+LeftArrow 0.5");
         Assert.Equal(-0.8f, character.position.x, 1);
         Assert.Equal(-1f, character.localScale.x);
         Assert.Empty(Play.Errors());

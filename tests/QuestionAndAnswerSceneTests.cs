@@ -4,6 +4,8 @@ using Xunit;
 
 public class QuestionAndAnswerSceneTests
 {
+    const int Seed = 6;
+
     static ObjectSequence Seq(string name) { return Play.Find(name).GetComponent<ObjectSequence>(); }
 
     // The slot whose current question shows its right answer.
@@ -17,6 +19,16 @@ public class QuestionAndAnswerSceneTests
     // Waits for the panels to slide in, presses the red button and waits for it to come back up.
     static void Buzz() { Play.Do("wait 1.1", "click redButton", "wait 0.3"); }
 
+    // Answers that many questions right, each after the one before has ended.
+    static void AnswerRight(int questions)
+    {
+        for (int q = 0; q < questions; q++)
+        {
+            Buzz();
+            Play.Do("click answer" + Right(), "wait 1.1");
+        }
+    }
+
     [Fact]
     public void RightAnswerScoresAndPutsTheNextQuestion()
     {
@@ -25,7 +37,7 @@ public class QuestionAndAnswerSceneTests
         Assert.Equal("on", Seq("playerLightBulb").CurrentChild.name);
         Play.Do("click answer" + Right());
         Assert.True(Play.Saw("GOOD CLICK") && Play.Saw("sound: good"));
-        Assert.Equal("9", Seq("playerScore1").CurrentChild.name);
+        Assert.Equal("1", Seq("playerScore1").CurrentChild.name);
         Play.Do("wait 1.2");
         Assert.Equal(2, Play.Count("currentQuestionIndex"));
         Assert.Empty(Play.Errors());
@@ -45,7 +57,7 @@ public class QuestionAndAnswerSceneTests
         Assert.Equal("aggressive", Seq("aliHead").CurrentChild.name);
         Play.Do("wait 3");
         Assert.True(Play.Saw("ALI GOOD CLICK") != Play.Saw("ALI BAD CLICK"));
-        Assert.Equal(Play.Saw("ALI GOOD CLICK") ? "9" : "0", Seq("aliScore1").CurrentChild.name);
+        Assert.Equal(Play.Saw("ALI GOOD CLICK") ? "1" : "0", Seq("aliScore1").CurrentChild.name);
         Assert.True(Play.Find("answer" + wrong).transform.position.x > 10);
         Play.Do("wait 2");
         Assert.Equal(2, Play.Count("currentQuestionIndex"));
@@ -53,7 +65,7 @@ public class QuestionAndAnswerSceneTests
     }
 
     [Fact]
-    public void ClockRunningOutCostsALifeAndPutsTheNextQuestion()
+    public void ClockRunningOutCostsALifeAndPutsTheNextQuestionThatWaitsForTheRedButton()
     {
         Play.Start("QuestionAndAnswer");
         Buzz();
@@ -62,6 +74,36 @@ public class QuestionAndAnswerSceneTests
         Assert.False(Play.Find("life2").activeSelf);
         Assert.Equal(2, Play.Count("currentQuestionIndex"));
         Assert.False(Play.Saw("ALI"));
+
+        Play.Do("wait 1", "click answer" + Right());
+        Assert.False(Play.Saw("GOOD CLICK"));
+    }
+
+    [Fact]
+    public void ClockRunningOutOnTheLastQuestionEndsTheGame()
+    {
+        Play.Start("QuestionAndAnswer");
+        AnswerRight(2);
+        Buzz();
+        Play.Do("wait 8");
+        Assert.True(Play.Saw("RAN OUT OF TIME"));
+        Assert.Equal(3, Play.Count("currentQuestionIndex"));
+        Assert.True(Play.Saw("END GAME GOOD") && Play.Saw("scene: Interface"));
+    }
+
+    [Fact]
+    public void ANewQuestionStopsTheClockTheRivalPaused()
+    {
+        // With this seed the rival presses on its own twice: right on the first question (its clock
+        // paused), wrong on the second, which hands the player the rest of that question's clock.
+        Random.InitState(Seed);
+        Play.Start("QuestionAndAnswer");
+        while (!Play.Saw("ALI BAD CLICK")) Play.Do("wait 0.5");
+        Assert.Equal(1, Play.Count("ALI GOOD CLICK"));
+        Play.Do("wait 1", "wait 8");
+        Assert.Equal(1, Play.Count("RAN OUT OF TIME"));
+        Assert.True(Play.Find("life1").activeSelf);
+        Assert.Empty(Play.Errors());
     }
 
     [Fact]
@@ -78,7 +120,7 @@ public class QuestionAndAnswerSceneTests
         {
             Play.Do("wait 1", "click answer" + Right());
             Assert.True(Play.Saw("GOOD CLICK"));
-            Assert.Equal("9", Seq("playerScore1").CurrentChild.name);
+            Assert.Equal("1", Seq("playerScore1").CurrentChild.name);
         }
         else
             Assert.True(Play.Saw("ALI GOOD CLICK"));
@@ -89,11 +131,7 @@ public class QuestionAndAnswerSceneTests
     public void GameEndsAfterToAskQuestions()
     {
         Play.Start("QuestionAndAnswer");
-        for (int q = 0; q < 3; q++)
-        {
-            Buzz();
-            Play.Do("click answer" + Right(), "wait 1.1");
-        }
+        AnswerRight(3);
         Assert.Equal(3, Play.Count("currentQuestionIndex"));
         Assert.True(Play.Saw("END GAME GOOD") && Play.Saw("scene: Interface"));
     }

@@ -23,6 +23,7 @@ namespace Example.Scenes
             game.aliReactionTimeMin = 3;
             game.aliReactionTimeMax = 6;
             game.toAsk = 3;
+            game.pointsToGive = 1;
             game.answerBoxShrinkScale = new Vector3(0.8f, 0.8f, 1);
 
             const int questions = 4;
