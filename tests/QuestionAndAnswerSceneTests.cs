@@ -97,10 +97,10 @@ public class QuestionAndAnswerSceneTests
         // With this seed the rival presses on its own twice: right on the first question (its clock
         // paused), wrong on the second, which hands the player the rest of that question's clock.
         Random.InitState(Seed);
-        Play.Start("QuestionAndAnswer");
-        while (!Play.Saw("ALI BAD CLICK")) Play.Do("wait 0.5");
+        Play.Start("QuestionAndAnswer", "wait 21");
+        Assert.True(Play.Saw("ALI BAD CLICK"));
         Assert.Equal(1, Play.Count("ALI GOOD CLICK"));
-        Play.Do("wait 1", "wait 8");
+        Play.Do("wait 9");
         Assert.Equal(1, Play.Count("RAN OUT OF TIME"));
         Assert.True(Play.Find("life1").activeSelf);
         Assert.Empty(Play.Errors());
