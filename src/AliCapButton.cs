@@ -92,15 +92,17 @@ public class AliCapButton : MonoBehaviour{
 
     private void doClick() {       
         // The hand animator runs after the tween; its TweenEventTarget callback then opens the
-        // chapter.
+        // chapter. The handler is taken off first, so clicking again adds no second one.
         hand.enabled = true;
         buttonAnimator.Play("click");
+        handEvent.TweenEventTarget -= doneClick;
         handEvent.TweenEventTarget += doneClick;
     }
 
     private void doIntroClick()
     {
         hand.enabled = true;
+        handEvent.TweenEventTarget -= doneIntroClick;
         handEvent.TweenEventTarget += doneIntroClick;
     }
 

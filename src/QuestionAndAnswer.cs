@@ -177,7 +177,10 @@ public class QuestionAndAnswer : MainGameScript
                         Invoke("AliPayBack", 1);
                     }
                     else
+                    {
+                        clockArrow.DOKill();
                         Invoke("EndTurn", 1);
+                    }
                 }
             }
         }
@@ -197,14 +200,12 @@ public class QuestionAndAnswer : MainGameScript
     
 
     /// <summary>
-    /// Only the last digit sprite is set, and the score is capped at 9. With pointsToGive = 600,
-    /// any nonzero score shows as 9.
+    /// Shows the score one decimal digit a sprite, the last sprite holding the units.
     /// </summary>
     void UpdateScoreSequences(ObjectSequence[] scoreNumbers, int score)
     {
-        if (score > 9)
-            score = 9;
-        scoreNumbers[scoreNumbers.Length - 1].setCurrentChildIndex(score);
+        for (int i = scoreNumbers.Length - 1; i >= 0; i--, score /= 10)
+            scoreNumbers[i].setCurrentChildIndex(score % 10);
     }
     
     private void putQ()
@@ -255,7 +256,6 @@ public class QuestionAndAnswer : MainGameScript
     void StartRound()
     {
         canRedButtonClick = true;
-        clockArrow.DOKill();
         clockArrow.rotation = Quaternion.identity; //Reset
         // Spins a full -360 degrees over clockTime. FastBeyond360 is needed so a full turn
         // actually rotates instead of resolving to no change.
@@ -340,6 +340,7 @@ public class QuestionAndAnswer : MainGameScript
             CancelInvoke();
             Debug.Log("ALI GOOD CLICK");
             sManager.Play(goodFXClip);
+            clockArrow.DOKill();
             aliScore += pointsToGive;
             UpdateScoreSequences(aliScoreNumbers, aliScore);
             Instantiate(goodEffectPrefab, answers[aliAnswerIndex].transform.position, Quaternion.identity);

@@ -178,6 +178,15 @@ public class SwapPuzzle : MainGameScript {
             pc.originalParent=null;
         }
         badPictures.Clear();
+        // A picture still selected at send is undimmed and let go, so the next round starts with
+        // no selection.
+        foreach(ObjectSequence o in new[]{sidePictureSelected,normalPictureSelected})
+            if(o!=null)
+            {
+                SpriteRenderer rend=o.CurrentChild.GetComponent<SpriteRenderer>();
+                rend.color=new Color(rend.color.r,rend.color.g,rend.color.b,1f);
+            }
+        sidePictureSelected=normalPictureSelected=null;
         // The side slot randomizer is reset each round because putQ draws one slot per removed
         // picture.
         rndPicturePosition.randomRule.Reset();

@@ -19,9 +19,9 @@ public class XPilot : MonoBehaviour
     public ObjectSequence[] commandNumbers;
     public ObjectSequence[] commandArrows;
 
-    public float outOfGridTop = -10;
+    public float outOfGridTop = 10;
     public float outOfGridRight = 10;
-    public float outOfGridDown = 10;
+    public float outOfGridDown = -10;
     public float outOfGridLeft = -10;
     public uint finishSequenceIndex = 7;
 
@@ -95,7 +95,7 @@ public class XPilot : MonoBehaviour
         if(otherSeq != null)
         {
             /*means bomb has fallen into a block*/
-            if(otherSeq.CurrentChildIndex != 0 && otherSeq.CurrentChildIndex != this.finishSequenceIndex)
+            if(otherSeq.CurrentChildIndex != this.emptySequenceIndex && otherSeq.CurrentChildIndex != this.finishSequenceIndex)
             {
                 // Stops the tween so BombMoveDone never runs for a bomb that has already blown up.
                 bomb.DOKill();

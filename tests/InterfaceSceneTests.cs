@@ -24,16 +24,16 @@ public class InterfaceSceneTests
         Assert.Equal(1f, Play.Find("hand").transform.position.y, 2);
         Assert.False(Play.Saw("scene: Bomber"));
 
-        Play.Do("call hand TweenCallbackHelper.TweenEvent", "wait 0.1");
-        Assert.True(Play.Saw("scene: Bomber"));
+        Play.Do("click cap1", "wait 0.6", "call hand TweenCallbackHelper.TweenEvent", "wait 0.1");
+        Assert.Equal(1, Play.Count("scene: Bomber"));
         Assert.Empty(Play.Errors());
     }
 
     [Fact]
     public void IntroPlaysTheMovieAndComesBack()
     {
-        Play.Start("Interface", "click intro", "wait 0.6", "call hand TweenCallbackHelper.TweenEvent", "wait 0.1");
-        Assert.True(Play.Saw("movie: intro.mp4"));
+        Play.Start("Interface", "click intro", "wait 0.6", "click intro", "wait 0.6", "call hand TweenCallbackHelper.TweenEvent", "wait 0.1");
+        Assert.Equal(1, Play.Count("movie: intro.mp4"));
         Assert.Equal(2, Play.Count("scene: Interface"));
         Assert.False(Play.Saw("scene: Bomber"));
     }

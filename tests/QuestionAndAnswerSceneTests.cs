@@ -16,6 +16,14 @@ public class QuestionAndAnswerSceneTests
         return i;
     }
 
+    // The four score digits, first to last.
+    static string Score(string side)
+    {
+        string digits = "";
+        for (int d = 0; d < 4; d++) digits += Seq(side + d).CurrentChild.name;
+        return digits;
+    }
+
     // Waits for the panels to slide in, presses the red button and waits for it to come back up.
     static void Buzz() { Play.Do("wait 1.1", "click redButton", "wait 0.3"); }
 
@@ -37,7 +45,7 @@ public class QuestionAndAnswerSceneTests
         Assert.Equal("on", Seq("playerLightBulb").CurrentChild.name);
         Play.Do("click answer" + Right());
         Assert.True(Play.Saw("GOOD CLICK") && Play.Saw("sound: good"));
-        Assert.Equal("1", Seq("playerScore1").CurrentChild.name);
+        Assert.Equal("0600", Score("playerScore"));
         Play.Do("wait 1.2");
         Assert.Equal(2, Play.Count("currentQuestionIndex"));
         Assert.Empty(Play.Errors());
@@ -57,7 +65,7 @@ public class QuestionAndAnswerSceneTests
         Assert.Equal("aggressive", Seq("aliHead").CurrentChild.name);
         Play.Do("wait 3");
         Assert.True(Play.Saw("ALI GOOD CLICK") != Play.Saw("ALI BAD CLICK"));
-        Assert.Equal(Play.Saw("ALI GOOD CLICK") ? "1" : "0", Seq("aliScore1").CurrentChild.name);
+        Assert.Equal(Play.Saw("ALI GOOD CLICK") ? "0600" : "0000", Score("aliScore"));
         Assert.True(Play.Find("answer" + wrong).transform.position.x > 10);
         Play.Do("wait 2");
         Assert.Equal(2, Play.Count("currentQuestionIndex"));
@@ -107,6 +115,24 @@ public class QuestionAndAnswerSceneTests
     }
 
     [Fact]
+    public void AWrongPaybackAnswerStopsTheClock()
+    {
+        // Seeded as above: the player's payback try on the second question is wrong just before its
+        // clock would run out.
+        Random.InitState(Seed);
+        Play.Start("QuestionAndAnswer", "wait 21");
+        Assert.True(Play.Saw("ALI BAD CLICK"));
+        float left = Play.Find("clockArrow").transform.eulerAngles.z / 360 * 8;
+        Engine.Run(left - 0.3f);
+        Play.Do("click answer" + (Right() + 1) % 3, "wait 2.5");
+        Assert.Equal(2, Play.Count("BAD CLICK"));
+        Assert.False(Play.Saw("RAN OUT OF TIME"));
+        Assert.Equal(3, Play.Count("currentQuestionIndex"));
+        Assert.True(Play.Find("life1").activeSelf);
+        Assert.Empty(Play.Errors());
+    }
+
+    [Fact]
     public void RivalBuzzesOnItsOwnWithTheClockPausedAndAWrongPickHandsThePlayerTheQuestion()
     {
         Play.Start("QuestionAndAnswer", "wait 7.5");
@@ -120,7 +146,7 @@ public class QuestionAndAnswerSceneTests
         {
             Play.Do("wait 1", "click answer" + Right());
             Assert.True(Play.Saw("GOOD CLICK"));
-            Assert.Equal("1", Seq("playerScore1").CurrentChild.name);
+            Assert.Equal("0600", Score("playerScore"));
         }
         else
             Assert.True(Play.Saw("ALI GOOD CLICK"));

@@ -1,4 +1,5 @@
 using System.Linq;
+using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,21 @@ public class SwapPuzzleSceneTests
         Assert.False(Play.Find(first).activeSelf);
         Assert.NotEqual(first, ActiveGrid());
         Assert.True(Play.Find("LifeHUD/life2").activeSelf);
+        Assert.Empty(Play.Errors());
+    }
+
+    [Fact]
+    public void ASelectionLeftAtARightSendIsDropped()
+    {
+        Play.Start("SwapPuzzle");
+        PutBack();
+        PictureController selected = Object.FindObjectsOfType<PictureController>().First(p => p.gameObject.activeInHierarchy && !p.isSidePicture);
+        Play.Do("click " + selected.name, "click send", "wait 1.1");
+        Assert.Equal(1f, selected.GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>().color.a);
+        PictureController side = Object.FindObjectsOfType<PictureController>().First(p => p.isSidePicture && !p.isBadPicture);
+        Vector3 slot = side.transform.position;
+        Play.Do("click " + side.name);
+        Assert.Equal(slot, side.transform.position);
         Assert.Empty(Play.Errors());
     }
 

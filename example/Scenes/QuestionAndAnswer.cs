@@ -23,7 +23,6 @@ namespace Example.Scenes
             game.aliReactionTimeMin = 3;
             game.aliReactionTimeMax = 6;
             game.toAsk = 3;
-            game.pointsToGive = 1;
             game.answerBoxShrinkScale = new Vector3(0.8f, 0.8f, 1);
 
             const int questions = 4;
@@ -57,8 +56,8 @@ namespace Example.Scenes
 
         static ObjectSequence[] Digits(string name, float x)
         {
-            var digits = new ObjectSequence[2];
-            for (int d = 0; d < 2; d++)
+            var digits = new ObjectSequence[4];
+            for (int d = 0; d < 4; d++)
                 digits[d] = Kit.Seq(name + d, null, x + d * 0.8f, -5.5f, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
             return digits;
         }
