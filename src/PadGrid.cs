@@ -54,9 +54,9 @@ public class PadGrid : GridRepGenereic<BomberPad, MDPadArray> {
     /// True when a HumanBomber sits under any good pad; an empty goodPads gives false.
     /// </summary>
     public bool hasGoodChild() {
-        foreach (var item in this.goodPads) {
-            foreach (var pad in item.getCharacters()) {
-                if (pad is HumanBomber) {
+        foreach (var goodPad in this.goodPads) {
+            foreach (var character in goodPad.getCharacters()) {
+                if (character is HumanBomber) {
                     return true;
                 }
             }

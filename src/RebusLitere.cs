@@ -91,9 +91,9 @@ public class RebusLitere : MainGameScript
             // underscore.
             string currentBookWord = bookImageParts[bookIndex][bookPartIndex].CurrentChild.name.Split('_')[0];
 
-            foreach (KeyValuePair<string, List<GridPoint>> bullet in GetAllGridWords())
+            foreach (KeyValuePair<string, List<GridPoint>> gridWord in GetAllGridWords())
             {
-                if (bullet.Key == currentBookWord)
+                if (gridWord.Key == currentBookWord)
                 {
                     // A match also requires that no other lit, readable letter sits outside the
                     // word's cells, so extra toggled letters fail it.
@@ -108,7 +108,7 @@ public class RebusLitere : MainGameScript
 
                         for (int j = 0; j < grids[currentGridIndex][i].elements.Length; j++)
                         {
-                            if (!bullet.Value.Contains(new GridPoint(i, j)))
+                            if (!gridWord.Value.Contains(new GridPoint(i, j)))
                             {
                                 GameObject item = grids[currentGridIndex][i][j];
                                 LetterController letterController = item.GetComponent<LetterController>();
@@ -162,9 +162,9 @@ public class RebusLitere : MainGameScript
                         SpriteRenderer bookBackgroundRenderer = target.transform.parent.GetChild(0).gameObject.GetComponent<SpriteRenderer>();
                         bookBackgroundRenderer.color = new Color(bookBackgroundRenderer.color.r, bookBackgroundRenderer.color.g, bookBackgroundRenderer.color.b, usedAlphaValue);
 
-                        for (int i = 0; i < bullet.Key.Length; i++)
+                        for (int i = 0; i < gridWord.Key.Length; i++)
                         {
-                            GameObject item = grids[currentGridIndex][bullet.Value[i].x][bullet.Value[i].y];
+                            GameObject item = grids[currentGridIndex][gridWord.Value[i].x][gridWord.Value[i].y];
                             LetterController letterController = item.GetComponent<LetterController>();
 
                             if (!letterController.dontChangeReadProperty)
@@ -421,9 +421,9 @@ public class RebusLitere : MainGameScript
                 int bookPartIndex = (int)bookImages[i].CurrentChildIndex;
                 string currentBookWord = bookImageParts[i][bookPartIndex].CurrentChild.name.Split('_')[0];
 
-                foreach (KeyValuePair<string, List<GridPoint>> bullet in dictionar)
+                foreach (KeyValuePair<string, List<GridPoint>> gridWord in dictionar)
                 {
-                    if (bullet.Key == currentBookWord)
+                    if (gridWord.Key == currentBookWord)
                     {
                         bool wordFormed = true;
 
@@ -431,7 +431,7 @@ public class RebusLitere : MainGameScript
                         {
                             for (int k = 0; k < grids[currentGridIndex][j].elements.Length; k++)
                             {
-                                if (!bullet.Value.Contains(new GridPoint(j, k)))
+                                if (!gridWord.Value.Contains(new GridPoint(j, k)))
                                 {
                                     GameObject item = grids[currentGridIndex][j][k];
                                     LetterController letterController = item.GetComponent<LetterController>();

@@ -278,26 +278,26 @@ public class TileMahjong : MonoBehaviour
                     ObjectSequence seq0 = clickedTile.GetComponent<ObjectSequence>().CurrentChild.GetComponent<ObjectSequence>();
                     ObjectSequence seq1 = target.GetComponent<ObjectSequence>().CurrentChild.GetComponent<ObjectSequence>();
 
-                    bool isGoodMatch=false;
+                    bool isBadMatch=false;
                     // The flag ends up true when the second index is not the partner of the first;
                     // for example, 4 pairs only with 5 and 5 only with 4.
                     if(seq0.CurrentChildIndex % 2 == 0) //if a number is even than look for one more than it, and visa versa with odds
                     {
                         if (seq1.CurrentChildIndex != seq0.CurrentChildIndex + 1)
                         {
-                            isGoodMatch = true;
+                            isBadMatch = true;
                         }
                     }
                     else
                     {
                         if (seq1.CurrentChildIndex != seq0.CurrentChildIndex - 1)
                         {
-                            isGoodMatch = true;
+                            isBadMatch = true;
                         }
                     }
 
                     // A wrong pair plays sound 0, which costs a life in the level manager.
-                    if (isGoodMatch)
+                    if (isBadMatch)
                     {
                         Debug.Log("The tile pictures are different");
                         if (DoSound != null)

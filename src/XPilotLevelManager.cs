@@ -122,13 +122,13 @@ public class XPilotLevelManager : MainGameScript
     }
 
     /// <summary>
-    /// index &gt; 0 means win: go to the next level. Otherwise reload the same level after
+    /// result &gt; 0 means win: go to the next level. Otherwise reload the same level after
     /// levelDelay.
     /// </summary>
-    void levelDone(int index)
+    void levelDone(int result)
     {
         canClick = false;
-        if(index > 0)
+        if(result > 0)
         {
             currentLevelIndex++;
             /*Move currentLevel to left and add new level*/
