@@ -106,7 +106,7 @@ public class AliCapButton : MonoBehaviour{
         handEvent.TweenEventTarget += doneIntroClick;
     }
 
-    private void doneIntroClick(TweenCallbackHelper argumeny)
+    private void doneIntroClick(TweenCallbackHelper helper)
     {
         MovieType currentType = MovieType.NORMAL;
         // Streaming assets are used only on mobile with isIntroOffline set; otherwise the normal

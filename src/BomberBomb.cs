@@ -32,10 +32,10 @@ public class BomberBomb : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(delyaExplosion());
+        StartCoroutine(delayExplosion());
     }
 
-    IEnumerator delyaExplosion()
+    IEnumerator delayExplosion()
     {
         yield return new WaitForSeconds(explodeDelay);
         Explode();
@@ -58,8 +58,8 @@ public class BomberBomb : MonoBehaviour
         {
             if (flames[i].Count == 0)
             {
-                var emmition = directions[i].emission;
-                emmition.enabled = false;
+                var emission = directions[i].emission;
+                emission.enabled = false;
             }
             else
             {

@@ -21,7 +21,7 @@ public class BomberEnemy : BomberCharacter
             { grid.hasAbove, grid.hasBelow, grid.hasToLeft, grid.hasToRight };
         directionMove =
             new MoveDelegate[] { MoveUp, MoveDown, MoveLeft, MoveRight };
-        choseDirection();
+        chooseDirection();
         base.Start();
         
         grid.registerEnemy(this);
@@ -31,7 +31,7 @@ public class BomberEnemy : BomberCharacter
     /// <summary>
     /// Picks a random direction that has a neighbour, or -1 when none has.
     /// </summary>
-    void choseDirection()
+    void chooseDirection()
     {
         int[] numbers = {0, 1, 2, 3}; //Reffers to indexes of array above
         ArrayUtils.randomize(ref numbers);
@@ -70,14 +70,14 @@ public class BomberEnemy : BomberCharacter
             if (!directionMove[currentDirection](true))
             {
                 getCurrentState().enabled = false;
-                choseDirection();
+                chooseDirection();
             }
             else
                 getCurrentState().enabled = true;
         }
         else if (currentDirection == -1)
         {
-            choseDirection();
+            chooseDirection();
         }
     }
 

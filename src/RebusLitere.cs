@@ -363,11 +363,11 @@ public class RebusLitere : MainGameScript
 
                 ObjectSequence preferredLetterSprite = grids[currentGridIndex][i][j].transform.GetChild(0).GetChild(0).gameObject.GetComponent<ObjectSequence>();
 
-                ObjectSequence parentSpriteSeqeuence = grids[currentGridIndex][i][j].transform.GetChild(1).GetChild(0).gameObject.GetComponent<ObjectSequence>();
+                ObjectSequence parentSpriteSequence = grids[currentGridIndex][i][j].transform.GetChild(1).GetChild(0).gameObject.GetComponent<ObjectSequence>();
 
                 // Copies the letter chosen in one child sprite sequence onto the one that is
                 // displayed.
-                parentSpriteSeqeuence.setCurrentChildIndex((int)preferredLetterSprite.CurrentChildIndex);
+                parentSpriteSequence.setCurrentChildIndex((int)preferredLetterSprite.CurrentChildIndex);
             }
         }
 
