@@ -66,8 +66,8 @@ public class BomberGameManager : MainGameScript {
         // Activated explicitly, since an instantiated copy keeps the prefab's active state.
         currentLevel.gameObject.SetActive(true);
 
-        currentLevel.HumanRegistered    += CurrentLevel_HumanRegistered; ;
-        currentLevel.EnemyRegistered    += CurrentLevel_EnemyRegistered; ;
+        currentLevel.HumanRegistered    += CurrentLevel_HumanRegistered;
+        currentLevel.EnemyRegistered    += CurrentLevel_EnemyRegistered;
     }
 
     /// <summary>

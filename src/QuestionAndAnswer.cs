@@ -302,10 +302,9 @@ public class QuestionAndAnswer : MainGameScript
         // ends at 1.8 s, and later steps are delayed past it.
         foreach (ObjectSequence os in answers)
         {
-            Component c = os;
-            c.transform.DOScale(answerBoxShrinkScale, timeout).SetEase(Ease.Linear).SetDelay(timer);
+            os.transform.DOScale(answerBoxShrinkScale, timeout).SetEase(Ease.Linear).SetDelay(timer);
             timer += timeout;
-            c.transform.DOScale(Vector3.one, timeout).SetEase(Ease.Linear).SetDelay(timer);
+            os.transform.DOScale(Vector3.one, timeout).SetEase(Ease.Linear).SetDelay(timer);
             timer += timeout;
         }
 
@@ -355,11 +354,10 @@ public class QuestionAndAnswer : MainGameScript
                 isAliPayBackTurn = true;
                 foreach (ObjectSequence os in answers)
                 {
-                    Component ctmp = os;
                     // Kills the slide-out tweens that may still be running before sliding the
                     // panels back in.
-                    ctmp.transform.DOKill();
-                    ctmp.transform.DOMoveX(answerPanelsX, 1).SetEase(Ease.Linear);
+                    os.transform.DOKill();
+                    os.transform.DOMoveX(answerPanelsX, 1).SetEase(Ease.Linear);
                 }
                 Invoke("StartPlayerPayBack", 1);
             }

@@ -86,9 +86,8 @@ public class TileMahjong : MonoBehaviour
                 tilePair.tilePair.gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(random);
                 tilePair.tilePair.symbol = random;
 
-                int backgroundColor = bgColor;
-                tiles0[i].transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(backgroundColor);
-                tilePair.tilePair.transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(backgroundColor);
+                tiles0[i].transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(bgColor);
+                tilePair.tilePair.transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(bgColor);
 
                 // Resetting once exhausted lets more tiles than decorations reuse them.
                 if (!rndTileDecoration.randomRule.hasNumbersLeft())
@@ -153,9 +152,8 @@ public class TileMahjong : MonoBehaviour
                 tilePair.tilePair.gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(random);
                 tilePair.tilePair.symbol = random;
 
-                int backgroundColor = bgColor;
-                tiles1[i].transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(backgroundColor);
-                tilePair.tilePair.transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(backgroundColor);
+                tiles1[i].transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(bgColor);
+                tilePair.tilePair.transform.GetChild(3).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(bgColor);
 
                 if (!rndTileDecoration.randomRule.hasNumbersLeft())
                 {

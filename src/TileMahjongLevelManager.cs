@@ -42,7 +42,7 @@ public class TileMahjongLevelManager : MainGameScript
         badFXClip = sManager.addSound(badFX, "SFX");
         clickFXClip = sManager.addSound(clickFX, "SFX");
 
-        addNextLevel(); ;
+        addNextLevel();
     }
 
     void addNextLevel()
