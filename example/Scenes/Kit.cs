@@ -95,5 +95,13 @@ namespace Example.Scenes
             ps.duration = duration;
             return ps;
         }
+
+        /// <summary>An effect prefab: one particle system under a cleaner that reports when it is done.</summary>
+        public static ParticleSystemCleaner Effect(string name, Transform prefabs, string particles, float duration = 1f)
+        {
+            GameObject effect = Obj(name, prefabs);
+            Particles(particles, effect.transform, duration);
+            return effect.AddComponent<ParticleSystemCleaner>();
+        }
     }
 }

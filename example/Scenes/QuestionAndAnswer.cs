@@ -9,16 +9,13 @@ namespace Example.Scenes
         public static void Build()
         {
             Kit.Camera(7);
-            Transform prefabs = Kit.Prefabs();
-            GameObject effect = Kit.Obj("goodEffect", prefabs);
-            Kit.Particles("sparks", effect.transform);
 
             QuestionAndAnswer game = Kit.Obj("QuestionAndAnswer").AddComponent<QuestionAndAnswer>();
             game.lifeHud = Kit.Lives(3, -9, 6.3f);
             game.goodFX = Kit.Clip("good");
             game.badFX = Kit.Clip("bad");
             game.clickFX = Kit.Clip("click", 0.1f);
-            game.goodEffectPrefab = effect.AddComponent<ParticleSystemCleaner>();
+            game.goodEffectPrefab = Kit.Effect("goodEffect", Kit.Prefabs(), "sparks");
             game.clockTime = 8;
             game.aliReactionTimeMin = 3;
             game.aliReactionTimeMax = 6;

@@ -21,15 +21,13 @@ namespace Example.Scenes
         public static void Build()
         {
             Kit.Camera();
-            GameObject effect = Kit.Obj("goodEffect", Kit.Prefabs());
-            Kit.Particles("sparks", effect.transform);
 
             RebusLitere game = Kit.Obj("RebusLitere").AddComponent<RebusLitere>();
             game.lifeHud = Kit.Lives(3, -6, 4.5f);
             game.goodFX = Kit.Clip("good");
             game.badFX = Kit.Clip("bad");
             game.clickFX = Kit.Clip("click", 0.1f);
-            game.goodEffectPrefab = effect.AddComponent<ParticleSystemCleaner>();
+            game.goodEffectPrefab = Kit.Effect("goodEffect", Kit.Prefabs(), "sparks");
             game.letterBackgroundColor = new Color(0.6f, 0.9f, 0.6f, 1);
             game.letterColor = new Color(0.1f, 0.4f, 0.1f, 1);
 

@@ -17,9 +17,7 @@ namespace Example.Scenes
         {
             Kit.Camera();
             Transform prefabs = Kit.Prefabs();
-            GameObject effect = Kit.Obj("goodEffect", prefabs);
-            Kit.Particles("sparkles", effect.transform, 0.5f);
-            ParticleSystemCleaner cleaner = effect.AddComponent<ParticleSystemCleaner>();
+            ParticleSystemCleaner cleaner = Kit.Effect("goodEffect", prefabs, "sparkles", 0.5f);
 
             TileMahjongLevelManager manager = Kit.Obj("TileMahjongLevelManager").AddComponent<TileMahjongLevelManager>();
             manager.lifeHUD = Kit.Lives(3, -6, 4.3f);

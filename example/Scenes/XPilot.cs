@@ -14,9 +14,7 @@ namespace Example.Scenes
         {
             Kit.Camera();
             Transform prefabs = Kit.Prefabs();
-            GameObject effect = Kit.Obj("bombEffect", prefabs);
-            Kit.Particles("explosion", effect.transform, 0.5f);
-            ParticleSystemCleaner cleaner = effect.AddComponent<ParticleSystemCleaner>();
+            ParticleSystemCleaner cleaner = Kit.Effect("bombEffect", prefabs, "explosion", 0.5f);
 
             XPilotLevelManager manager = Kit.Obj("XPilotLevelManager").AddComponent<XPilotLevelManager>();
             manager.lifeHud = Kit.Lives(3, -6, 4.3f);
